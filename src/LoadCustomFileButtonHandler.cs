@@ -38,6 +38,7 @@ public class LoadCustomFileButtonHandler : MonoBehaviour, IButtonHandler
         // Execute only asks for confirmation. The actual load runs in
         // EffectivelyExecuteLoadButton.
         Methods.ShowConfirmationDialog();
+        Methods.SetNonPPSButtonActive(name);
     }
 
     public void EffectivelyExecuteLoadButton()
