@@ -200,7 +200,8 @@ public class DialogFader : MonoBehaviour
                 }
             }
 
-            if (TMP_InputFields != null)
+            // Text waits for the frame count that the images reach before it fades too.
+            if (TMP_InputFields != null && frameCounter == stopFrame)
             {
                 foreach (var TMP_InputField in TMP_InputFields)
                 {

@@ -118,8 +118,8 @@ public class GoToLineErrorLineManager : MonoBehaviour
 
     private void CheckForStateCountOverflow()
     {
-        // This local shadows the field of the same name. Empty input counts as 0.
-        int currentGoToLineNumber = (goToLineInputField.text == "") ? 0 : int.Parse(goToLineInputField.text);
+        // This local shadows the field of the same name. Empty input and a lone "-" count as 0.
+        int.TryParse(goToLineInputField.text, out int currentGoToLineNumber);
 
         // Skipped if an error is already set, so the first message stays. Example: with 12 states,
         // input 15 is rejected.

@@ -14,8 +14,8 @@ public class PreviousButtonHandler : MonoBehaviour, IButtonHandler
     /// </summary>
     public void Execute()
     {
-        // Steps are ignored while paused.
-        if (Methods.isPauseButtonActive)
+        // Steps are ignored while paused with no play; a paused play steps below.
+        if (Methods.isPauseButtonActive && !Methods.isPlayButtonActive)
         {
             return;
         }

@@ -91,7 +91,9 @@ public class JobTests
         Assert.True(Shown("Successful Import Dialog Image"));
         Assert.False(Shown("Confirmation Dialog"));
 
-        Run("frames 200");
+        Run("frames 150");
+        Assert.Equal("<color=#ffffffff>File loaded.</color>", Text("File Loaded Text"));
+        Run("frames 150");
         Assert.False(Shown("Successful Import Dialog Image"));
 
         Answer("");
@@ -150,6 +152,10 @@ public class JobTests
 
         Run("type Code InputField = int a;\\na = null;\\nint b;", "click Play Button", "type Go To Line InputField = 3", "click Go To Line");
         Assert.Equal("<color=#ff0000>ERROR: Cannot go to line 3!</color>", Text("Error Line InputField"));
+
+        Run("type Go To Line InputField = -");
+        GameObject.Find("Go To Line").GetComponent<GoToLineButtonHandler>().Execute();
+        Assert.Equal("<color=#ff0000>ERROR: Line - does not exist!", Text("Error Line InputField"));
     }
 
     [Fact]
@@ -162,6 +168,12 @@ public class JobTests
         Assert.Equal(new[] { "Level 0: a = 5", "Level 1: p = &a" }, Nodes());
 
         Run("click Pause Button", "frames 200");
+        Assert.Equal(new[] { "Level 0: a = 5", "Level 1: p = &a" }, Nodes());
+
+        Run("click Previous Button");
+        Assert.Equal(new[] { "Level 0: a = 5" }, Nodes());
+        Assert.Equal("SYS: Previous Button: line 1.", Text("Notification InputField"));
+        Run("click Next Button", "frames 200");
         Assert.Equal(new[] { "Level 0: a = 5", "Level 1: p = &a" }, Nodes());
 
         Run("click Play Button", "frames 100");

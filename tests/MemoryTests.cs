@@ -44,8 +44,8 @@ public class MemoryTests
     [Theory]
     [InlineData("int *q;\n*q = 1;", "LHSResultsToInaccessibleValue", "LHS '*q' results to inaccessible value")]
     [InlineData("int *q;\na = *q;", "TriedAccessingNullRHSValue", "Expression '*q' refers to a null address")]
-    [InlineData("p = 5;", "InvalidLevelAccess_LHS", "invalid level access (LHS). 3[LHS] ≠ 2[RHS] + 1")]
-    [InlineData("***pp = 1;", "InvalidLevelAccess_LHS", "invalid level access (LHS). 3[LHS] ≠ 2[RHS] + 1")]
+    [InlineData("p = 5;", "InvalidLevelAccess_LHS", "invalid level access (LHS). 1[LHS] ≠ 0[RHS]")]
+    [InlineData("***pp = 1;", "InvalidLevelAccess_LHS", "invalid level access (LHS). -1[LHS] ≠ 0[RHS]")]
     [InlineData("p = &zz;", "InvalidLevelAccess_LHS", "invalid level access (LHS): '&zz' does not exist")]
     [InlineData("a = **p;", "InvalidLevelAccess_RHS", "invalid level access (RHS)")]
     [InlineData("a = null;", "CannotAssignNullToIntVariable", "cannot assign null to int variable")]
@@ -53,7 +53,7 @@ public class MemoryTests
     [InlineData("a = 99999999999;", "ValueNotParseableInt", "value not parseable as int")]
     [InlineData("int int;", "ReservedLHSVariableNameError", "cannot use a reserved name (LHS)")]
     [InlineData("int b;\nint c;\nint d;\nint e;\nint f;\nint g;", "MaxVariableCountReachedError", "max variable count reached")]
-    [InlineData("int b;\nint c;\nint d;\nint e;\nint f;\nint g;\ng = 1;", "VariableDoesNotExist", "variable does not exist")]
+    [InlineData("int b;\nint c;\nint d;\nint e;\nint f;\nint g;\ng = 1;", "VariableDoesNotExist", "variable 'g' not found")]
     public void BrokenRuleFailsWithItsCode(string lines, string errorName, string notification)
     {
         var executor = Run(Declarations.Concat(lines.Split('\n')).ToArray());

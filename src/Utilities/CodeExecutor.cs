@@ -186,15 +186,15 @@ namespace Utilities
 
         /// <summary>
         /// The order of the checks matters. A dereference such as "*(&amp;a)" also contains
-        /// "&amp;a", so it has to be tested before the address-of pattern. Numbers are tested
-        /// before plain variables because "a1" would otherwise fall through to variable.
+        /// "&amp;a", so it has to be tested before the address-of pattern. Numbers are whole
+        /// digit strings, so a name with a digit such as "a1" is a variable.
         /// </summary>
         private string AnalyzeRHSType(string RHS) {
             RHS = RemoveUnnecessaryCharacters(RHS);
 
             if (Regex.IsMatch(RHS, @"[*]+[(]{1}[&]{1}[a-zA-Z]{1}\w*[)]{1}")) return Constants.DereferenceOperation;
             if (Regex.IsMatch(RHS, @"[&]{1}[a-zA-Z]{1}\w*")) return Constants.AddressValue; // after this check, if we aren't looking at a dereference nor address of, then we need to check for variables and numbers
-            if (Regex.IsMatch(RHS, @"\d+")) return Constants.NumericalValue;
+            if (Regex.IsMatch(RHS, @"^\d+$")) return Constants.NumericalValue;
             return Constants.VariableValue;
         }
 
@@ -257,9 +257,8 @@ namespace Utilities
                     errorCode = Constants.VariableAlreadyExistent;
                     return;
                 }
-                // The name is recorded before AddVariable runs. A declaration that AddVariable
-                // rejects still reserves the name, and later redeclaration is reported as already
-                // existing.
+                // The name is recorded before AddVariable runs, and dropped again if it rejects
+                // the declaration.
                 allVariablesList.Add(variable);
                 
                 (bool, int) incomingValue = currentIterationState.AddVariable(rawVariable);
@@ -269,6 +268,7 @@ namespace Utilities
                     Log("State Log: " + currentIterationState.log);
 
                 if (incomingValue.Item1 == false) {
+                    allVariablesList.Remove(variable);
                     UpdateStateStack(false, operationType);
                     simplifiedNotification = Constants.GetErrorNameSimplified(incomingValue.Item2) ?? "";
                     SetSuccessAndNotification(false, simplifiedNotification);
@@ -334,11 +334,10 @@ namespace Utilities
                     if (currentIterationState.priorityErrorMessage != "") {
                         simplifiedNotification = currentIterationState.priorityErrorMessage;
                         errorCode = setValue.Item2;
+                    } else {
+                        // Without a priority message, codes above ErrorList.Count get a generic label.
+                        simplifiedNotification = (setValue.Item2 > Constants.ErrorList.Count) ? "error not yet labelled" : Constants.GetErrorNameSimplified(setValue.Item2);
                     }
-
-                    // The priority message set just above is always overwritten here. Codes above
-                    // ErrorList.Count get a generic label.
-                    simplifiedNotification = (setValue.Item2 > Constants.ErrorList.Count) ? "error not yet labelled" : Constants.GetErrorNameSimplified(setValue.Item2);
                     errorCode = setValue.Item2;
                     // if not, then assess why fail and update notification accordingly
                     if (setValue.Item2 == Constants.VariableAlreadyExistent) {
@@ -356,9 +355,10 @@ namespace Utilities
                             simplifiedNotification += ": '" + rawValue + "' does not exist";
                             SetSuccessAndNotification(false, simplifiedNotification ?? "");
                         } else {
-                            // The fixed text describes the level rule that is broken: the LHS
-                            // level must be one above the RHS level.
-                            simplifiedNotification += ". 3[LHS] ≠ 2[RHS] + 1";
+                            // The level rule that is broken: the level the LHS reaches must be
+                            // the level of the RHS value ('&' adds one, each '*' takes one).
+                            int RHSLevel = RHSType == Constants.NumericalValue ? 0 : GetVariableLevel(RHSValue) - GetAsteriskCount(rawValue) + (rawValue.Contains("&") ? 1 : 0);
+                            simplifiedNotification += ". " + (GetVariableLevel(CleanTokenString(variable)) - rawVariableAsteriskCount) + "[LHS] ≠ " + RHSLevel + "[RHS]";
                             SetSuccessAndNotification(false, simplifiedNotification ?? "");
                         }
                     } else if (setValue.Item2 == Constants.LHSResultsToInaccessibleValue) {
@@ -401,6 +401,7 @@ namespace Utilities
 
                 /* begin error assessment */
                 if (incomingValue.Item1 == false) {
+                    allVariablesList.Remove(variable);
                     UpdateStateStack(false, operationType);
                     simplifiedNotification = Constants.GetErrorNameSimplified(incomingValue.Item2) ?? "";
                     SetSuccessAndNotification(false, simplifiedNotification);
@@ -462,9 +463,9 @@ namespace Utilities
                     if (currentIterationState.priorityErrorMessage != "") {
                         simplifiedNotification = currentIterationState.priorityErrorMessage;
                         errorCode = setValue.Item2;
+                    } else {
+                        simplifiedNotification = (setValue.Item2 > Constants.ErrorList.Count) ? "error not yet labelled" : Constants.GetErrorNameSimplified(setValue.Item2);
                     }
-
-                    simplifiedNotification = (setValue.Item2 > Constants.ErrorList.Count) ? "error not yet labelled" : Constants.GetErrorNameSimplified(setValue.Item2);
                     errorCode = setValue.Item2;
                     
                     // if not, then assess why fail and update notification accordingly
