@@ -37,7 +37,7 @@ public class ButtonHighlightFader : MonoBehaviour
         {
             // navigation buttons
             case "Load Custom File Button":
-                return Methods.isLCFAButtonctive;
+                return Methods.isLCFButtonActive;
 
             case "Load Preset File Button":
                 return Methods.isLPFButtonActive;

@@ -35,7 +35,7 @@ namespace Utilities
         /* button flags, read by ButtonHighlightFader */
 
         public string activeArrowButton = "";
-        public bool isLCFAButtonctive, isLPFButtonActive, isSTFButtonActive, isCButtonActive;
+        public bool isLCFButtonActive, isLPFButtonActive, isSTFButtonActive, isCButtonActive;
         public bool isStopButtonHighlighted, isPreviousSlideButtonActive, isNextSlideButtonActive;
 
         /* play state */
@@ -62,7 +62,7 @@ namespace Utilities
         /// </summary>
         private Dictionary<string, Action<bool>> ButtonFlags => new Dictionary<string, Action<bool>>
         {
-            { "Load Custom File Button", value => isLCFAButtonctive = value },
+            { "Load Custom File Button", value => isLCFButtonActive = value },
             { "Load Preset File Button", value => isLPFButtonActive = value },
             { "Save to File Button", value => isSTFButtonActive = value },
             { "Credits Button", value => isCButtonActive = value },
