@@ -18,12 +18,6 @@ public class LoadCustomFileButtonHandler : MonoBehaviour, IButtonHandler
 
     private TMP_InputField codeInputField;
 
-    /// <summary>
-    /// The value SelectFileAndGetText returns on cancel. It is compared by exact string, so both
-    /// sides must match.
-    /// </summary>
-    private static readonly string cancelledOperationIdentifier = "4sP7l9aK2hW8bX0nY3gR6vI1qU5fC2mT9jH4eD7oL8pZ5yN2xG1";
-
     private LineNumberTextManager NewlineManagerScript;
     private Utilities.Methods Methods;
 
@@ -47,7 +41,7 @@ public class LoadCustomFileButtonHandler : MonoBehaviour, IButtonHandler
 
 
         string loadOutput = Methods.SelectFileAndGetText();
-        if (loadOutput == cancelledOperationIdentifier)
+        if (loadOutput == Utilities.Constants.CancelledOperationIdentifier)
         {
             if (Utilities.Constants.ShowObsoleteDialog)
             {
