@@ -5,8 +5,6 @@ using TMPro;
 
 public class GoToLineButtonHandler : MonoBehaviour, IButtonHandler
 {
-    bool tempBool;
-
     private GoToLineErrorLineManager GoToLineErrorLineManager;
 
 
@@ -28,10 +26,8 @@ public class GoToLineButtonHandler : MonoBehaviour, IButtonHandler
 
         // Must run first: it re-validates the input and returns true only when no warning or error
         // is left.
-        tempBool = GoToLineErrorLineManager.NotifyNewGoToLineClick();
-
         // Empty input or any remaining alert makes the click do nothing.
-        if(tempBool && goToLineInputField.text != "")
+        if(GoToLineErrorLineManager.NotifyNewGoToLineClick() && goToLineInputField.text != "")
         {
             // During unpaused play the jump goes through the play state. Otherwise the error flag
             // is cleared and the line is highlighted directly.

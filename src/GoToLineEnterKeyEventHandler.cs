@@ -5,7 +5,6 @@ using TMPro;
 public class GoToLineEnterKeyEventHandler : MonoBehaviour
 {
     private bool currentlySelected;
-    private bool tempBool;
 
     private Utilities.Methods Methods;
     private HighlightScrollSyncFixer HighlightScrollSyncFixer;
