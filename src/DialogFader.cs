@@ -121,11 +121,11 @@ public class DialogFader : MonoBehaviour
             return;
         }
         if (image.color.a > 0.0f) {
-            Color currentAlpha = image.color;
+            Color currentColor = image.color;
 
-            currentAlpha.a = Mathf.Clamp(currentAlpha.a - Utilities.Constants.FasterDialogFadingRate, 0.0f, 1.0f);
+            currentColor.a = Mathf.Clamp(currentColor.a - Utilities.Constants.FasterDialogFadingRate, 0.0f, 1.0f);
 
-            image.color = currentAlpha;
+            image.color = currentColor;
         }
 
         // Set by every image and text call; whichever call runs last in a frame decides it.
@@ -135,11 +135,11 @@ public class DialogFader : MonoBehaviour
 
     private void ResetImageAlphaValue(UnityEngine.UI.Image image)
     {
-        Color currentAlpha = image.color;
+        Color currentColor = image.color;
 
-        currentAlpha.a = 1f;
+        currentColor.a = 1f;
 
-        image.color = currentAlpha;
+        image.color = currentColor;
     }
 
     private void ResetAlphaValues()
